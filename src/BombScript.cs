@@ -330,9 +330,9 @@ public class BombScript : MonoBehaviour {
 		
 		pos_grid += move;
 		
-		// Only grid components 0 and 1 are checked. A value beyond ±size moves two back toward
-		// zero, e.g. size 5 and 6 gives 4.
-		for(int i = 0; i<2; i++) {
+		// Grid components 0 to 2 are checked. A value beyond ±size moves two back toward zero,
+		// e.g. size 5 and 6 gives 4.
+		for(int i = 0; i<3; i++) {
 			if(Mathf.Abs(pos_grid[i]) > grid.size[i])
 				pos_grid[i] -= Mathf.Sign(pos_grid[i])*2;
 		}

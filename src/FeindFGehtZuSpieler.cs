@@ -40,7 +40,8 @@ public class FeindFGehtZuSpieler : Pathfinding {
 		yield return new WaitForSeconds(2);
 		
 		while(player && kannSuchen) {
-			
+			if(newPath)
+				StartCoroutine("NewPath");
 			yield return new WaitForSeconds(2);
 		}
 	}

@@ -10,6 +10,7 @@ public class PlayMySound : MonoBehaviour {
     /// <summary>
     /// trans is assigned in Start, so calling this before Start throws.
     /// </summary>
+    [RPC]
     public void playSound(string name, bool isShot, bool doStop)
     {
         AudioSource audio = this.trans.FindChild(name).audio;
