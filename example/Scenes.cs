@@ -7,6 +7,8 @@ public static class Scenes {
 	public static void Register() {
 		Engine.scenes["splash"] = Splash;
 		Engine.scenes["demo"] = () => O("Demo").AddComponent<demo_wait>();
+		Engine.scenes["main"] = Runde;
+		Engine.scenes["main_single"] = Runde;
 	}
 
 	// An object at a local position under a parent.
@@ -15,6 +17,96 @@ public static class Scenes {
 		if (parent) g.transform.parent = parent.transform;
 		g.transform.localPosition = new Vector3(x, y, z);
 		return g;
+	}
+
+	static GameObject Box(string name, float x, float z, string tag) {
+		var g = O(name, null, x, 0.5f, z, tag);
+		g.AddComponent<Collider>();
+		return g;
+	}
+
+	static GameObject Bombe(string name, GameObject feuer) {
+		var b = Engine.Prefab(O(name, null, 0, 0, 0, "DynamischeElemente"));
+		b.AddComponent<Collider>();
+		b.AddComponent<AudioSource>();
+		b.AddComponent<NetworkView>();
+		b.AddComponent<BombScript>().exploPrefab = feuer;
+		return b;
+	}
+
+	static void Werbung() {
+		var w = O("Werbung");
+		w.AddComponent<ZeigeWerbung>().wergbung = w.AddComponent<AdmobVNTIS>();
+	}
+
+	/// <summary>
+	/// A round: the arena's cells are x -10..10 and z -7..7 (centres at .5), walls on the edge cells. The touch
+	/// buttons sit before a UI camera; on the 1280x720 screen: up 136 216, down 136 72, left 64 144, right 208 144.
+	/// </summary>
+	static void Runde() {
+		var cam = O("Main Camera", null, 0, 15, 0, "MainCamera");
+		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+		cam.AddComponent<Camera>();
+		var laden = cam.AddComponent<LoadLevel>();
+		cam.AddComponent<PlayMySound>();
+		cam.AddComponent<NetworkView>();
+		O("Explosion", cam).AddComponent<AudioSource>().clip = new AudioClip();
+		var grid = O("Grid").AddComponent<GFGrid>();
+		grid.size = new Vector3(10, 1, 7);
+		laden.grid = grid;
+		for (int x = -10; x < 10; x++)
+			for (int z = -7; z < 7; z++)
+				if (x == -10 || x == 9 || z == -7 || z == 6) Box("Wand", x + 0.5f, z + 0.5f, "FixeElemente");
+		foreach (var (x, z) in new[] { (-2.5f, -3.5f), (0.5f, 0.5f), (3.5f, 2.5f), (5.5f, -2.5f) }) Box("Kiste", x, z, "DynamischeElemente");
+		var feuer = Engine.Prefab(O("Feuer"));
+
+		var uhr = O("TimeOver", null, 0, 5, 0).AddComponent<TimeOver>();
+		uhr.gameObject.AddComponent<NetworkView>();
+		uhr.grid = grid;
+		uhr.zeitCounter = O("Zeit", uhr.gameObject).AddComponent<tk2dTextMesh>();
+		uhr.DropObj = Engine.Prefab(O("Stein", null, 0, 0, 0, "FixeElemente"));
+		uhr.DropObj.AddComponent<Collider>();
+		uhr.DropObj.AddComponent<SteinInPosition>();
+		O("Puff", uhr.DropObj).SetActive(false);
+		uhr.DropBomb = Bombe("BombeWetter", feuer);
+		laden.timeOver = uhr;
+
+		var spieler = O("Player", null, -8.5f, 0.5f, -5.5f, "Player");
+		O("Koerper", spieler).AddComponent<Collider>();
+		var modell = O("Modell", spieler);
+		modell.AddComponent<Animator>();
+		modell.AddComponent<AnimTriggers>().walkOnStart = true;
+		var player = spieler.AddComponent<Player>();
+		player.grid = grid;
+		player.bombe = Bombe("Bombe", feuer);
+		player.steuerung = O("Steuerung").AddComponent<VirtualController>();
+		var ui = O("UICamera", null, 100, 0, -10).AddComponent<Camera>();
+		string[] tasten = { "Hoch", "Runter", "Links", "Rechts" };
+		float[] tx = { 93, 93, 92, 94 }, ty = { -2, -4, -3, -3 };
+		for (int i = 0; i < 4; i++) {
+			var taste = O(tasten[i], null, tx[i], ty[i], 0);
+			taste.AddComponent<BoxCollider>();
+			var move = taste.AddComponent<VirtualControllerMove>();
+			move.sendeGobj = player.steuerung.gameObject;
+			move.value = i;
+			move.mycam = ui;
+		}
+
+		foreach (var (name, x, z) in new[] { ("Portal1", -4.5f, -5.5f), ("Portal2", 6.5f, 4.5f) }) {
+			var pad = O(name, null, x, 0, z, "Transporter");
+			var tor = O("Tor", pad);
+			tor.AddComponent<Collider>();
+			var effekt = O("Effekt", pad);
+			effekt.SetActive(false);
+			tor.AddComponent<Transporter>().animation = effekt;
+		}
+
+		var wald = O("Wald").AddComponent<WaldBlitz>();
+		wald.blitz = Engine.Prefab(O("Blitz"));
+		wald.licht = O("Licht").AddComponent<Light>();
+		wald.licht.intensity = 0.55f;
+		wald.audioblitz = wald.gameObject.AddComponent<AudioSource>();
+		Werbung();
 	}
 
 	static void Splash() {

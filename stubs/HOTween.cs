@@ -39,8 +39,9 @@ public class Sequence {
 		var prop = t.target.GetType().GetProperty(t.parms.property);
 		if (t.elapsed == 0) t.from = (Vector3)prop.GetValue(t.target);
 		t.elapsed += dt;
-		prop.SetValue(t.target, Vector3.Lerp(t.from, t.parms.end, t.duration > 0 ? t.elapsed / t.duration : 1));
-		if (t.elapsed < t.duration - 1e-4f) return true;
+		bool done = t.elapsed >= t.duration - 1e-4f;
+		prop.SetValue(t.target, Vector3.Lerp(t.from, t.parms.end, done ? 1 : t.elapsed / t.duration));
+		if (!done) return true;
 		tweens.RemoveAt(0);
 		try { t.parms.done?.Invoke(); }
 		catch (Exception e) { Debug.LogError(e); }
