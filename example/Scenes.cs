@@ -101,6 +101,26 @@ public static class Scenes {
 			tor.AddComponent<Transporter>().animation = effekt;
 		}
 
+		var beam = Engine.Prefab(O("Beam"));
+		foreach (var (name, x, z) in new[] { ("Held", 4.5f, -5.5f), ("Feigling", -6.5f, 3.5f), ("Teleporter", 1.5f, 4.5f), ("Kamikaze", 7.5f, -0.5f) }) {
+			var feind = O(name, null, x, 0.5f, z, "Feind");
+			feind.AddComponent<Collider>();
+			O("Modell", feind);
+			O("Schatten", feind);
+			feind.AddComponent<FeindScript>().grid = grid;
+			feind.AddComponent<FeindFGehtZuSpieler>().player = spieler.transform;
+			var art = feind.AddComponent<FeindEigenschaften>();
+			art.gfx_held = O("gfx_held", feind);
+			art.gfx_feigling = O("gfx_feigling", feind);
+			art.gfx_held.SetActive(false);
+			art.gfx_feigling.SetActive(false);
+			art.animation_beam = beam;
+			art.HELD = name == "Held";
+			art.FEIGLING = name == "Feigling";
+			art.TELEPORTIEREN = name == "Teleporter";
+			art.KAMIKAZE = name == "Kamikaze";
+		}
+
 		var wald = O("Wald").AddComponent<WaldBlitz>();
 		wald.blitz = Engine.Prefab(O("Blitz"));
 		wald.licht = O("Licht").AddComponent<Light>();

@@ -8,8 +8,15 @@ public class RoundTests : TestBase {
 	public RoundTests() {
 		SinglePlayerInit.SPIEL_ZEIT = 3;
 		Client_UserHandling.PLAYMODE_BOMBWEATHER = false;
-		Load("main_single");
+		Runde();
 		player = Find<Player>("Player");
+	}
+
+	// The arena without its enemies, which would walk into the bombs here.
+	static void Runde() {
+		Load("main_single");
+		foreach (var feind in GameObject.FindGameObjectsWithTag("Feind")) Object.Destroy(feind);
+		Engine.Step();
 	}
 
 	static Vector3[] Feuer() { return Engine.Live().Where(g => g.name == "Feuer(Clone)").Select(g => g.transform.position).ToArray(); }
@@ -117,7 +124,7 @@ public class RoundTests : TestBase {
 		Assert.False(bombe);
 		Assert.Equal(0, player.countBombs);
 
-		Load("main_single");
+		Runde();
 		var zeuge = Camera.main.gameObject.AddComponent<Zeuge>();
 		uhr = Find<TimeOver>("TimeOver");
 		uhr.RufeCamFunktion = "zeitUm";
@@ -131,13 +138,13 @@ public class RoundTests : TestBase {
 	[Fact]
 	public void BombWeatherDropsThreeSecondBombsOnFreeCells() {
 		Client_UserHandling.PLAYMODE_BOMBWEATHER = true;
-		Load("main_single");
-		Engine.Run(1.5f);
+		Runde();
+		Engine.Run(2.2f);
 		var bombe = GameObject.Find("BombeWetter(Clone)");
 		var pos = bombe.transform.position;
 		Assert.Equal(0.5f, Mathf.Abs(pos.x % 1), 3);
 		Assert.Single(Physics.OverlapSphere(pos, 0.3f));
-		Engine.Run(2.6f);
+		Engine.Run(2.4f);
 		Assert.False(bombe);
 		Assert.Contains(pos, Feuer());
 		Client_UserHandling.PLAYMODE_BOMBWEATHER = false;
