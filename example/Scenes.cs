@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,9 @@ public static class Scenes {
 		Engine.scenes["demo"] = () => O("Demo").AddComponent<demo_wait>();
 		Engine.scenes["main"] = Runde;
 		Engine.scenes["main_single"] = Runde;
+		Engine.scenes["spielwahl"] = Spielwahl;
+		Engine.scenes["singlePlayer_spielerwahl"] = Spielerwahl;
+		Engine.scenes["levelUebersicht"] = () => { Werbung(); O("Controller").AddComponent<InputControl>(); };
 	}
 
 	// An object at a local position under a parent.
@@ -127,6 +131,84 @@ public static class Scenes {
 		wald.licht.intensity = 0.55f;
 		wald.audioblitz = wald.gameObject.AddComponent<AudioSource>();
 		Werbung();
+	}
+
+	static T Text<T>(string name, GameObject parent = null, string text = "") where T : tk2dTextMesh, new() {
+		var t = O(name, parent).AddComponent<T>();
+		t.text = text;
+		return t;
+	}
+
+	// The camera that the bombs' sound and grid come from.
+	static GFGrid Kamera() {
+		var cam = O("Main Camera", null, 0, 15, 0, "MainCamera");
+		cam.AddComponent<Camera>();
+		cam.AddComponent<PlayMySound>();
+		O("Explosion", cam).AddComponent<AudioSource>();
+		var grid = O("Grid").AddComponent<GFGrid>();
+		grid.size = new Vector3(11, 1, 7);
+		return grid;
+	}
+
+	/// <summary>The main menu: the Controller's buttons, the save slots (SpielStand), version, ads, texts, intro.</summary>
+	static void Spielwahl() {
+		var stand = O("SpielStand");
+		stand.AddComponent<Animation>();
+		var slots = stand.AddComponent<SpielStand>();
+		for (int i = 0; i < 3; i++) slots.slots[i] = Text<tk2dTextMesh>("Slot" + i, stand);
+		stand.SetActive(false);
+		O("Controller").AddComponent<InputControl>().spielStand = stand;
+		var version = O("Version");
+		version.AddComponent<Version>().ausgabe = version.AddComponent<tk2dTextMesh>();
+		Werbung();
+		string[] tasten = { "Einzelspieler", "Mehrspieler", "Credits", "Einstellungen", "Beenden" };
+		string[] keys = { "menu_single", "menu_multi", "menu_credits", "menu_settings", "menu_exit" };
+		O("GUI").AddComponent<CD_GUILManager>().VisualText = tasten.Select((t, i) =>
+			new TextMeshHandler { toolkit2DTextMesh = Text<tk2dTextMesh>(t), key = keys[i], active = true }).ToArray();
+		var intro = O("Intro").AddComponent<NameIntro>();
+		intro.bomb = O("IntroBombe", intro.gameObject);
+		intro.n = O("N", intro.gameObject);
+		intro.run = O("Lauf", intro.gameObject);
+		intro.run.AddComponent<Animation>();
+		intro.run.AddComponent<iTweenEvent>();
+		intro.explosion = new[] { O("Knall0", intro.gameObject), O("Knall1", intro.gameObject), O("Knall2", intro.gameObject) };
+		foreach (var g in intro.explosion.Concat(new[] { intro.bomb, intro.n })) g.SetActive(false);
+	}
+
+	/// <summary>The single player's character choice, with bomb rain and its animated extras.</summary>
+	static void Spielerwahl() {
+		var grid = Kamera();
+		var weiter = O("Weiter");
+		weiter.AddComponent<InputControl>();
+		weiter.SetActive(false);
+		var auswahl = O("Auswahl");
+		foreach (var (name, x) in new[] { ("Bomberman", -3f), ("Bomberfrau", 0f), ("Bomberkind", 3f) }) {
+			var figur = O(name, auswahl, x, 0, 0, "Player");
+			figur.AddComponent<Animator>();
+			figur.AddComponent<AudioSource>();
+			O("Koerper", figur);
+			O("Ring", figur).AddComponent<Renderer>();
+			var wahl = figur.AddComponent<WahleSpieler>();
+			wahl.singlePlayer = true;
+			wahl.controller = weiter;
+		}
+		auswahl.AddComponent<SpielerWahlIde>();
+		var regen = O("Regen", null, 0, 5, 0);
+		var uhr = regen.AddComponent<TimeOver>();
+		uhr.grid = grid;
+		uhr.DropBomb = Bombe("BombeRegen", Engine.Prefab(O("Feuer")));
+		regen.AddComponent<BombenRegen>();
+		var maedchen = O("Maedchen", null, -6, 0.5f, -3).AddComponent<madchenlauft>();
+		maedchen.Bombe = Bombe("Bombe", Engine.Prefab(O("Feuer")));
+		var modell = O("Modell", maedchen.gameObject);
+		modell.AddComponent<Animator>();
+		modell.AddComponent<AnimTriggers>().runOnStart = true;
+		var wahl2 = O("Wahl").AddComponent<Wahl>();
+		wahl2.gameObject.AddComponent<Animation>();
+		wahl2.manim = O("Taucher");
+		wahl2.manim2 = O("Welle");
+		wahl2.manim.SetActive(false);
+		wahl2.manim2.SetActive(false);
 	}
 
 	static void Splash() {

@@ -75,7 +75,8 @@ public static class Screen {
 }
 
 public static class Debug {
+	internal static int errors;
 	public static void Log(object message) { Console.WriteLine(message); }
-	public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+	public static void LogError(object message) { errors++; Console.WriteLine("Error: " + message); }
 }
 }
