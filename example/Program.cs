@@ -23,6 +23,8 @@ static class Program {
 			else if (args[i] == "--scene" && value != null) scene = value;
 			else { Console.WriteLine(Usage); return 2; }
 		}
+		// The lobby's preset host address is this machine.
+		Client_UserHandling.SERVER_IP = "127.0.0.1";
 		Scenes.Register();
 		Application.LoadLevel(scene);
 		var lines = new BlockingCollection<string>();
@@ -32,7 +34,7 @@ static class Program {
 			lines.CompleteAdding();
 		}) { IsBackground = true }.Start();
 		var clock = Stopwatch.StartNew();
-		double busyUntil = 0;
+		double busyUntil = 0.1;
 		while (!Application.quit) {
 			if (Time.time >= busyUntil && lines.TryTake(out var command)) busyUntil = Time.time + Run(command);
 			else if (Time.time >= busyUntil && lines.IsCompleted) break;
@@ -97,7 +99,9 @@ static class Program {
 		Console.WriteLine("scene " + Application.loadedLevelName + " at " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s");
 		foreach (var g in Engine.Live().Where(g => g.name.StartsWith(prefix))) {
 			var text = g.GetComponent<tk2dTextMesh>();
-			Console.WriteLine("  " + g.name + " " + g.transform.position + (text ? " \"" + text.text + "\"" : ""));
+			var look = g.renderer;
+			Console.WriteLine("  " + g.name + " " + g.transform.position + (text ? " \"" + text.text + "\"" : "")
+				+ (look && !look.enabled ? " hidden" : "") + (look && look.material.color.a < 1 ? " faded" : ""));
 		}
 	}
 }

@@ -11,6 +11,7 @@ public static class Scenes {
 		Engine.scenes["main"] = Runde;
 		Engine.scenes["main_single"] = Runde;
 		Engine.scenes["spielwahl"] = Spielwahl;
+		Engine.scenes["PlayerDef"] = Lobby;
 		Engine.scenes["singlePlayer_spielerwahl"] = Spielerwahl;
 		Engine.scenes["levelUebersicht"] = () => { Werbung(); O("Controller").AddComponent<InputControl>(); };
 	}
@@ -131,6 +132,54 @@ public static class Scenes {
 		wald.licht.intensity = 0.55f;
 		wald.audioblitz = wald.gameObject.AddComponent<AudioSource>();
 		Werbung();
+		Netz();
+	}
+
+	// Who leaves: the host drops a leaving client's objects; a client whose host goes returns to the lobby.
+	static void Netz() {
+		var netz = O("Netz");
+		netz.AddComponent<Client_Closed>();
+		netz.AddComponent<ServerClosed>();
+	}
+
+	static T Feld<T>(string name) where T : Component, new() { return O(name).AddComponent<T>(); }
+
+	/// <summary>The multiplayer lobby: nick, address, the host's settings, the avatars and the ready checkbox.</summary>
+	static void Lobby() {
+		var controller = O("Controller");
+		var eingabe = controller.AddComponent<InputController>();
+		eingabe.ip = Feld<tk2dUITextInput>("IP");
+		eingabe.nick = Feld<tk2dUITextInput>("Nick");
+		var client = controller.AddComponent<ClientInit>();
+		var server = controller.AddComponent<ServerInit>();
+		controller.AddComponent<NetworkView>();
+		var avatare = O("Avatare");
+		client.playerAvatar = server.playerAvatar = client.avatareAuswahlen = avatare;
+		client.shader = new Shader();
+		client.spielerNamen = Engine.Prefab(O("Name"));
+		Text<tk2dTextMesh>("TextMesh", client.spielerNamen);
+		O("Sprite", client.spielerNamen).AddComponent<Renderer>();
+		foreach (var (name, x) in new[] { ("MicroMale", -2f), ("MicroFemale", 2f) }) {
+			var avatar = O(name, avatare, x);
+			avatar.AddComponent<Renderer>();
+			avatar.AddComponent<WahleSpieler>().controller = controller;
+			O("Koerper", avatar);
+			O("Ring", avatar).AddComponent<Renderer>();
+		}
+		server.theip = Text<tk2dTextMesh>("Adresse");
+		server.verbunden = Text<tk2dTextMesh>("Verbunden");
+		server.rundenProLevel = Feld<tk2dUITextInput>("Runden");
+		server.SpielModus = Feld<tk2dUIDropDownMenu>("Modus");
+		server.levelauswahl = Feld<tk2dUIDropDownMenu>("Level");
+		server.umgebung = Feld<tk2dUIDropDownMenu>("Umgebung");
+		server.scrollbar = Feld<tk2dUIScrollbar>("Wahrscheinlichkeit");
+		server.bombenWetter = Feld<tk2dUIToggleButton>("BombenWetter");
+		server.bombenGeschenk = Feld<tk2dUIToggleButton>("BombenGeschenk");
+		server.spielerVerwaltung = Feld<Server_UserHandling>("spielerVerwaltung").gameObject;
+		var bereit = Feld<tk2dUIToggleButton>("CheckboxControl");
+		bereit.sendMessageTarget = controller;
+		bereit.SendMessageOnToggleMethodName = "clientBereit";
+		Netz();
 	}
 
 	static T Text<T>(string name, GameObject parent = null, string text = "") where T : tk2dTextMesh, new() {

@@ -69,6 +69,7 @@ public static class Network {
 	}
 
 	public static void Connect(string ip, int port) {
+		if (!ip.StartsWith("127.")) { Debug.LogError("Only loopback addresses are reached here, not " + ip); return; }
 		try {
 			var tcp = new TcpClient(new IPEndPoint(IPAddress.Parse(ownAddress), 0));
 			tcp.Connect(IPAddress.Parse(ip), port);
