@@ -49,15 +49,8 @@ public static class Scenes {
 	/// buttons sit before a UI camera; on the 1280x720 screen: up 136 216, down 136 72, left 64 144, right 208 144.
 	/// </summary>
 	static void Runde() {
-		var cam = O("Main Camera", null, 0, 15, 0, "MainCamera");
-		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-		cam.AddComponent<Camera>();
-		var laden = cam.AddComponent<LoadLevel>();
-		cam.AddComponent<PlayMySound>();
-		cam.AddComponent<NetworkView>();
-		O("Explosion", cam).AddComponent<AudioSource>().clip = new AudioClip();
-		var grid = O("Grid").AddComponent<GFGrid>();
-		grid.size = new Vector3(10, 1, 7);
+		var grid = Kamera(10);
+		var laden = GameObject.Find("Main Camera").AddComponent<LoadLevel>();
 		laden.grid = grid;
 		for (int x = -10; x < 10; x++)
 			for (int z = -7; z < 7; z++)
@@ -142,7 +135,7 @@ public static class Scenes {
 		netz.AddComponent<ServerClosed>();
 	}
 
-	static T Feld<T>(string name) where T : Component, new() { return O(name).AddComponent<T>(); }
+	static T Feld<T>(string name, GameObject parent = null) where T : Component, new() { return O(name, parent).AddComponent<T>(); }
 
 	/// <summary>The multiplayer lobby: nick, address, the host's settings, the avatars and the ready checkbox.</summary>
 	static void Lobby() {
@@ -157,7 +150,7 @@ public static class Scenes {
 		client.playerAvatar = server.playerAvatar = client.avatareAuswahlen = avatare;
 		client.shader = new Shader();
 		client.spielerNamen = Engine.Prefab(O("Name"));
-		Text<tk2dTextMesh>("TextMesh", client.spielerNamen);
+		Feld<tk2dTextMesh>("TextMesh", client.spielerNamen);
 		O("Sprite", client.spielerNamen).AddComponent<Renderer>();
 		foreach (var (name, x) in new[] { ("MicroMale", -2f), ("MicroFemale", 2f) }) {
 			var avatar = O(name, avatare, x);
@@ -166,8 +159,8 @@ public static class Scenes {
 			O("Koerper", avatar);
 			O("Ring", avatar).AddComponent<Renderer>();
 		}
-		server.theip = Text<tk2dTextMesh>("Adresse");
-		server.verbunden = Text<tk2dTextMesh>("Verbunden");
+		server.theip = Feld<tk2dTextMesh>("Adresse");
+		server.verbunden = Feld<tk2dTextMesh>("Verbunden");
 		server.rundenProLevel = Feld<tk2dUITextInput>("Runden");
 		server.SpielModus = Feld<tk2dUIDropDownMenu>("Modus");
 		server.levelauswahl = Feld<tk2dUIDropDownMenu>("Level");
@@ -182,20 +175,16 @@ public static class Scenes {
 		Netz();
 	}
 
-	static T Text<T>(string name, GameObject parent = null, string text = "") where T : tk2dTextMesh, new() {
-		var t = O(name, parent).AddComponent<T>();
-		t.text = text;
-		return t;
-	}
-
-	// The camera that the bombs' sound and grid come from.
-	static GFGrid Kamera() {
+	// The camera that the bombs' sound comes from, and the grid, from -breite to breite in x.
+	static GFGrid Kamera(float breite) {
 		var cam = O("Main Camera", null, 0, 15, 0, "MainCamera");
+		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<PlayMySound>();
-		O("Explosion", cam).AddComponent<AudioSource>();
+		cam.AddComponent<NetworkView>();
+		O("Explosion", cam).AddComponent<AudioSource>().clip = new AudioClip();
 		var grid = O("Grid").AddComponent<GFGrid>();
-		grid.size = new Vector3(11, 1, 7);
+		grid.size = new Vector3(breite, 1, 7);
 		return grid;
 	}
 
@@ -204,7 +193,7 @@ public static class Scenes {
 		var stand = O("SpielStand");
 		stand.AddComponent<Animation>();
 		var slots = stand.AddComponent<SpielStand>();
-		for (int i = 0; i < 3; i++) slots.slots[i] = Text<tk2dTextMesh>("Slot" + i, stand);
+		for (int i = 0; i < 3; i++) slots.slots[i] = Feld<tk2dTextMesh>("Slot" + i, stand);
 		stand.SetActive(false);
 		O("Controller").AddComponent<InputControl>().spielStand = stand;
 		var version = O("Version");
@@ -213,7 +202,7 @@ public static class Scenes {
 		string[] tasten = { "Einzelspieler", "Mehrspieler", "Credits", "Einstellungen", "Beenden" };
 		string[] keys = { "menu_single", "menu_multi", "menu_credits", "menu_settings", "menu_exit" };
 		O("GUI").AddComponent<CD_GUILManager>().VisualText = tasten.Select((t, i) =>
-			new TextMeshHandler { toolkit2DTextMesh = Text<tk2dTextMesh>(t), key = keys[i], active = true }).ToArray();
+			new TextMeshHandler { toolkit2DTextMesh = Feld<tk2dTextMesh>(t), key = keys[i], active = true }).ToArray();
 		var intro = O("Intro").AddComponent<NameIntro>();
 		intro.bomb = O("IntroBombe", intro.gameObject);
 		intro.n = O("N", intro.gameObject);
@@ -226,7 +215,7 @@ public static class Scenes {
 
 	/// <summary>The single player's character choice, with bomb rain and its animated extras.</summary>
 	static void Spielerwahl() {
-		var grid = Kamera();
+		var grid = Kamera(11);
 		var weiter = O("Weiter");
 		weiter.AddComponent<InputControl>();
 		weiter.SetActive(false);

@@ -151,10 +151,6 @@ public class Object {
 	public static Object[] FindObjectsOfType(Type type) {
 		return Engine.Live().SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
 	}
-	public static Object Instantiate(Object original) {
-		var g = (GameObject)original;
-		return Instantiate(g, g.transform.position, g.transform.rotation);
-	}
 	/// <summary>Clones the object with its children; references into the clone's hierarchy point at its own parts.</summary>
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 		var map = new Dictionary<Object, Object>();

@@ -7,7 +7,6 @@ namespace UnityEngine {
 public struct Vector3 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-	public Vector3(float x, float y) : this(x, y, 0) {}
 	public float this[int i] {
 		get { return i == 0 ? x : i == 1 ? y : z; }
 		set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }

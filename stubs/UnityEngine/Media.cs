@@ -30,7 +30,6 @@ public class Animator : Behaviour {
 	public void SetLayerWeight(int layer, float weight) { values["layer " + layer] = weight; }
 	public float GetFloat(string name) { return values.ContainsKey(name) ? (float)values[name] : 0; }
 	public bool GetBool(string name) { return values.ContainsKey(name) && (bool)values[name]; }
-	public float GetLayerWeight(int layer) { return GetFloat("layer " + layer); }
 	public void Play(string stateName) { state = stateName; }
 }
 
@@ -44,9 +43,8 @@ public class AudioClip : Object {}
 public class AudioSource : Behaviour {
 	public AudioClip clip;
 	internal int plays, shots, stops;
-	public bool isPlaying { get; private set; }
-	public void Play() { plays++; isPlaying = true; }
-	public void Stop() { stops++; isPlaying = false; }
+	public void Play() { plays++; }
+	public void Stop() { stops++; }
 	public void PlayOneShot(AudioClip c) { shots++; }
 }
 }
