@@ -16,11 +16,13 @@ public class FeindScript : MonoBehaviour {
 	public float erwachenWeite = 3;
 	float geschwindigkeit;
 	bool erwacht = true;
+	FeindFGehtZuSpieler suche;
 	Vector3 richtung = Vector3.forward;
 	Vector3[] richtungen = { Vector3.forward, Vector3.back, Vector3.left, Vector3.right };
 
 	void Awake () {
 		trans = transform;
+		suche = GetComponent<FeindFGehtZuSpieler>();
 		geschwindigkeit = gehGeschwindigkeit;
 	}
 
@@ -45,7 +47,6 @@ public class FeindScript : MonoBehaviour {
 			return;
 		}
 		// A kamikaze enemy walks its path instead.
-		FeindFGehtZuSpieler suche = GetComponent<FeindFGehtZuSpieler>();
 		if(suche != null && suche.Path.Count > 0)
 			return;
 		float schritt = geschwindigkeit * Time.deltaTime;

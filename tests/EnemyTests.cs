@@ -14,10 +14,7 @@ public class EnemyTests : TestBase {
 
 	void BombeBei(float x, float z) {
 		player.transform.position = new Vector3(x, 0.5f, z);
-		player.steuerung.SendMessage("input_bomb");
-		Engine.Step();
-		player.steuerung.SendMessage("input_bomb_");
-		Engine.Step();
+		Druecke(player);
 	}
 	static int Beams() { return Engine.Live().Count(g => g.name == "Beam(Clone)"); }
 

@@ -21,12 +21,6 @@ public class RoundTests : TestBase {
 
 	static Vector3[] Feuer() { return Engine.Live().Where(g => g.name == "Feuer(Clone)").Select(g => g.transform.position).ToArray(); }
 	static GameObject[] Bomben() { return Engine.Live().Where(g => g.name == "Bombe(Clone)").ToArray(); }
-	void Druecke() {
-		player.steuerung.SendMessage("input_bomb");
-		Engine.Step();
-		player.steuerung.SendMessage("input_bomb_");
-		Engine.Step();
-	}
 	GameObject Bombe(float x, float z) {
 		var b = (GameObject)Object.Instantiate(player.bombe, new Vector3(x, 0.5f, z), Quaternion.identity);
 		Engine.Step();
@@ -36,8 +30,8 @@ public class RoundTests : TestBase {
 	[Fact]
 	public void BombTicksExplodesInACrossStoppedByWallsAndFreesTheAllowance() {
 		var sound = GameObject.Find("Explosion").audio;
-		Druecke();
-		Druecke();
+		Druecke(player);
+		Druecke(player);
 		Assert.Single(Bomben());
 		Assert.Equal(1, player.countBombs);
 		Engine.Run(2.5f);
@@ -58,10 +52,10 @@ public class RoundTests : TestBase {
 		player.weiteBomben = 3;
 		player.anzahlBomben = 2;
 		player.transform.position = new Vector3(-4.5f, 0.5f, -3.5f);
-		Druecke();
+		Druecke(player);
 		player.transform.position = new Vector3(-4.5f, 0.5f, -1.5f);
 		Engine.Run(1);
-		Druecke();
+		Druecke(player);
 		Engine.Run(2.2f);
 		Assert.Contains(new Vector3(-2.5f, 0.5f, -3.5f), Feuer());
 		Assert.DoesNotContain(new Vector3(-1.5f, 0.5f, -3.5f), Feuer());

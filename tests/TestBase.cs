@@ -26,5 +26,12 @@ public abstract class TestBase : IDisposable {
 		Application.LoadLevel(scene);
 		Engine.Step();
 	}
+	// A press of the bomb button, let go one step later.
+	protected static void Druecke(Player player) {
+		player.steuerung.SendMessage("input_bomb");
+		Engine.Step();
+		player.steuerung.SendMessage("input_bomb_");
+		Engine.Step();
+	}
 	protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 }
