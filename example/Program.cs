@@ -61,7 +61,17 @@ static class Program {
 			case "toggle" when target:
 				var t = target.GetComponent<tk2dUIToggleButton>();
 				t.IsOn = !t.IsOn;
-				t.sendMessageTarget.SendMessage(t.SendMessageOnToggleMethodName, t);
+				// A toggle with no target only flips.
+				if (t.sendMessageTarget) t.sendMessageTarget.SendMessage(t.SendMessageOnToggleMethodName, t);
+				break;
+			case "pick" when target:
+				var menu = target.GetComponent<tk2dUIDropDownMenu>();
+				string item = string.Join(" ", w.Skip(2));
+				if (menu.ItemList.Contains(item)) menu.SelectedItem = item;
+				else Console.WriteLine("Items of " + w[1] + ": " + string.Join(", ", menu.ItemList));
+				break;
+			case "slide" when target && w.Length == 3:
+				target.GetComponent<tk2dUIScrollbar>().Value = Zahl(w[2]);
 				break;
 			case "touch" when w.Length == 3:
 				Input.touches = new[] { new Touch { position = new Vector3(Zahl(w[1]), Zahl(w[2]), 0), phase = TouchPhase.Stationary } };
@@ -77,11 +87,11 @@ static class Program {
 			case "quit":
 				Application.Quit();
 				break;
-			case "click": case "type": case "toggle":
+			case "click": case "type": case "toggle": case "pick": case "slide":
 				Console.WriteLine("No active object is named " + (w.Length > 1 ? w[1] : "(none)") + ".");
 				break;
 			default:
-				Console.WriteLine("Commands: click OBJECT [METHOD [up|down|left|right]], type OBJECT TEXT, toggle OBJECT, touch X Y, lift, wait SECONDS, show [NAME], quit");
+				Console.WriteLine("Commands: click OBJECT [METHOD [up|down|left|right]], type OBJECT TEXT, toggle OBJECT, pick OBJECT ITEM, slide OBJECT 0..1, touch X Y, lift, wait SECONDS, show [NAME], quit");
 				break;
 		}
 		return 0.5f;
@@ -101,7 +111,8 @@ static class Program {
 			var text = g.GetComponent<tk2dTextMesh>();
 			var look = g.renderer;
 			Console.WriteLine("  " + g.name + " " + g.transform.position + (text ? " \"" + text.text + "\"" : "")
-				+ (look && !look.enabled ? " hidden" : "") + (look && look.material.color.a < 1 ? " faded" : ""));
+				+ (look && !look.enabled ? " hidden" : "") + (look && look.material.color.a < 1 ? " faded" : "")
+				+ (g.GetComponent<AdmobVNTIS>() is AdmobVNTIS ad && ad.bannerShown ? " banner" : ""));
 		}
 	}
 }

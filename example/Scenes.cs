@@ -99,25 +99,38 @@ public static class Scenes {
 			tor.AddComponent<Transporter>().animation = effekt;
 		}
 
+		// The enemies, one of each type that the loader reads from enemySettings, stand under one parent, as
+		// Transporter reads a colliding object's parent.
 		var beam = Engine.Prefab(O("Beam"));
-		foreach (var (name, x, z) in new[] { ("Held", 4.5f, -5.5f), ("Feigling", -6.5f, 3.5f), ("Teleporter", 1.5f, 4.5f), ("Kamikaze", 7.5f, -0.5f) }) {
-			var feind = O(name, null, x, 0.5f, z, "Feind");
-			feind.AddComponent<Collider>();
-			O("Modell", feind);
-			O("Schatten", feind);
-			feind.AddComponent<FeindScript>().grid = grid;
-			feind.AddComponent<FeindFGehtZuSpieler>().player = spieler.transform;
-			var art = feind.AddComponent<FeindEigenschaften>();
-			art.gfx_held = O("gfx_held", feind);
-			art.gfx_feigling = O("gfx_feigling", feind);
-			art.gfx_held.SetActive(false);
-			art.gfx_feigling.SetActive(false);
-			art.animation_beam = beam;
-			art.HELD = name == "Held";
-			art.FEIGLING = name == "Feigling";
-			art.TELEPORTIEREN = name == "Teleporter";
-			art.KAMIKAZE = name == "Kamikaze";
-		}
+		var feinde = O("Feinde");
+		feinde.AddComponent<FeindEigenschaftLaden>();
+		Vector3[] orte = { new Vector3(4.5f, 0.5f, -5.5f), new Vector3(-6.5f, 0.5f, 3.5f), new Vector3(-1.5f, 0.5f, -1.5f),
+			new Vector3(1.5f, 0.5f, 4.5f), new Vector3(-8.5f, 0.5f, 5.5f), new Vector3(7.5f, 0.5f, -0.5f) };
+		feinde.AddComponent<FeindeSetzen>().setze = liste => {
+			for (int i = 0; i < liste.Count; i++) {
+				var typ = (myEnemySettings)liste[i];
+				var ort = orte[i % orte.Length];
+				var feind = O(typ.name, feinde, ort.x, ort.y, ort.z, "Feind");
+				feind.AddComponent<Collider>();
+				O("Modell", feind);
+				O("Schatten", feind);
+				// Its path finder first: FeindScript looks it up when it wakes.
+				feind.AddComponent<FeindFGehtZuSpieler>().player = spieler.transform;
+				feind.AddComponent<FeindScript>().grid = grid;
+				var art = feind.AddComponent<FeindEigenschaften>();
+				art.gfx_held = O("gfx_held", feind);
+				art.gfx_feigling = O("gfx_feigling", feind);
+				art.gfx_held.SetActive(false);
+				art.gfx_feigling.SetActive(false);
+				art.animation_beam = beam;
+				art.HELD = typ.held;
+				art.FEIGLING = typ.feigling;
+				art.GEIST = typ.geist;
+				art.TELEPORTIEREN = typ.teleportieren;
+				art.ERWACHEN = typ.erwachen;
+				art.KAMIKAZE = typ.kamikaze;
+			}
+		};
 
 		var wald = O("Wald").AddComponent<WaldBlitz>();
 		wald.blitz = Engine.Prefab(O("Blitz"));
@@ -254,4 +267,10 @@ public static class Scenes {
 		logo.AddComponent<SpriteRenderer>();
 		logo.AddComponent<SplashLogoResize>();
 	}
+}
+
+/// <summary>The host's part in a round: once the FeindEigenschaftLaden beside it has read the enemy types, the scene's enemies are made from them.</summary>
+class FeindeSetzen : MonoBehaviour {
+	internal System.Action<System.Collections.ArrayList> setze;
+	void Start() { setze(GetComponent<FeindEigenschaftLaden>().liste); }
 }

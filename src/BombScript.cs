@@ -237,8 +237,8 @@ public class BombScript : MonoBehaviour {
 		
 		nach_pos = FindNextFace(bewegung);
 		
-		von_pos.x += ((nach_pos.x - von_pos.x) / 2) * bewegung.x;
-		von_pos.z += ((nach_pos.z - von_pos.z) / 2) * bewegung.z;
+		von_pos.x += ((nach_pos.x - von_pos.x) / 2) * Mathf.Abs(bewegung.x);
+		von_pos.z += ((nach_pos.z - von_pos.z) / 2) * Mathf.Abs(bewegung.z);
 		// Arc apex at 1.3, landing at 0.8; BombInPosition then settles it at 0.5.
 		von_pos.y = 1.3F;
 		nach_pos.y = 0.8F;

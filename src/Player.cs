@@ -31,9 +31,23 @@ public class Player : MonoBehaviour {
 		bombeGedrueckt = aktion[4]==1;
 	}
 
+	// Like an enemy, it does not step into a blocked cell; the cell it stands on it can always leave.
 	void gehe(Vector3 richtung, Quaternion drehung) {
-		transform.position += richtung * geschwindigkeit * Time.deltaTime;
 		transform.rotation = drehung;
+		Vector3 neu = transform.position + richtung * geschwindigkeit * Time.deltaTime;
+		Vector3 zelle = grid.AlignVector3(neu + richtung * 0.5f);
+		if(zelle != grid.AlignVector3(transform.position) && !istFrei(zelle))
+			return;
+		transform.position = neu;
+	}
+
+	// Walls, crates, fallen blocks and bombs whose collider is on block a cell.
+	bool istFrei(Vector3 zelle) {
+		foreach(Collider col in Physics.OverlapSphere(zelle, 0.3F)) {
+			if(col.tag == "FixeElemente" || col.tag == "DynamischeElemente")
+				return false;
+		}
+		return true;
 	}
 
 	/// <summary>

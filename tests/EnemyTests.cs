@@ -9,6 +9,7 @@ public class EnemyTests : TestBase {
 		SinglePlayerInit.SPIEL_ZEIT = 3;
 		Client_UserHandling.PLAYMODE_BOMBWEATHER = false;
 		Load("main_single");
+		Engine.Step();
 		player = Find<Player>("Player");
 	}
 
@@ -83,5 +84,15 @@ public class EnemyTests : TestBase {
 		}
 		Engine.Run(2.1f);
 		Assert.Empty(Find<FeindFGehtZuSpieler>("Kamikaze").Path);
+	}
+
+	[Fact]
+	public void AnEnemyOnATransporterPadIsNotSentOnAndLogsNoError() {
+		int fehler = Debug.errors;
+		var feigling = GameObject.Find("Feigling").transform;
+		feigling.position = new Vector3(-4.5f, 0.5f, -5.4f);
+		Engine.Run(0.1f);
+		Assert.Equal(fehler, Debug.errors);
+		Assert.True(Vector3.Distance(feigling.position, new Vector3(-4.5f, 0.5f, -5.4f)) < 1);
 	}
 }

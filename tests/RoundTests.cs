@@ -15,6 +15,7 @@ public class RoundTests : TestBase {
 	// The arena without its enemies, which would walk into the bombs here.
 	static void Runde() {
 		Load("main_single");
+		Engine.Step();
 		foreach (var feind in GameObject.FindGameObjectsWithTag("Feind")) Object.Destroy(feind);
 		Engine.Step();
 	}
@@ -79,6 +80,14 @@ public class RoundTests : TestBase {
 		Assert.False(wand);
 		// It went off where it was, half way to the wall.
 		Assert.Contains(new Vector3(8f, 0.5f, -2.5f), Feuer());
+
+		// A left kick's top lies half way between its start and its target.
+		var links = Bombe(-4.5f, -1.5f);
+		links.SendMessage("kick_bomb", Quaternion.Euler(0, 90, 0));
+		Engine.Run(0.3f);
+		Assert.InRange(links.transform.position.x, -5.01f, -4.6f);
+		Engine.Run(0.4f);
+		Assert.Equal(new Vector3(-5.5f, 0.5f, -1.5f), links.transform.position);
 
 		var poke = Bombe(0.5f, -3.5f);
 		poke.SendMessage("poke_bomb", Quaternion.Euler(0, 90, 0));
@@ -162,6 +171,25 @@ public class RoundTests : TestBase {
 		player.transform.position = new Vector3(-4.5f, 0.5f, -5.5f);
 		Engine.Run(1);
 		Assert.Equal(new Vector3(6.5f, 0.5f, 4.5f), player.transform.position);
+	}
+
+	static void Halte(float x, float y) { Input.touches = new[] { new Touch { position = new Vector3(x, y, 0), phase = TouchPhase.Stationary } }; }
+
+	[Fact]
+	public void PlayerStopsBeforeWallsCratesAndBombsButWalksOffItsNewBomb() {
+		Halte(136, 216);
+		Engine.Run(6);
+		Assert.InRange(player.transform.position.z, 5.4f, 5.6f);
+		player.transform.position = new Vector3(-2.5f, 0.5f, -5.5f);
+		Engine.Run(1);
+		Assert.InRange(player.transform.position.z, -4.6f, -4.4f);
+		player.transform.position = new Vector3(-6.5f, 0.5f, -5.5f);
+		Druecke(player);
+		Engine.Run(1);
+		Assert.True(player.transform.position.z > -3);
+		Halte(136, 72);
+		Engine.Run(1);
+		Assert.InRange(player.transform.position.z, -4.6f, -4.4f);
 	}
 
 	[Fact]

@@ -20,16 +20,17 @@ public class StartTests : TestBase {
 	}
 
 	[Fact]
-	public void EnemyTypesComeFromTheShippedFileWithTheirFlags() {
-		FeindEigenschaftLaden laden = null;
-		Engine.Build(() => laden = new GameObject("l").AddComponent<FeindEigenschaftLaden>());
-		Engine.Step();
-		var typen = laden.liste.Cast<myEnemySettings>().ToList();
-		var kamikaze = typen.Single(t => t.name == "Kamikaze");
-		Assert.Equal(6, typen.Count);
-		Assert.True(kamikaze.kamikaze && kamikaze.geist && !kamikaze.held);
-		Assert.Equal(300, kamikaze.punkte);
-		Assert.True(typen.Single(t => t.name == "Held").held);
+	public void TheRoundsEnemiesAreTheShippedFilesTypesWithTheirFlags() {
+		Load("main_single");
+		Engine.Run(0.04f);
+		var typen = Find<FeindEigenschaftLaden>("Feinde").liste.Cast<myEnemySettings>().ToList();
+		Assert.Equal(new[] { "Held", "Feigling", "Geist", "Teleporter", "Schlaefer", "Kamikaze" }, typen.Select(t => t.name));
+		Assert.Equal(typen.Select(t => t.name), GameObject.FindGameObjectsWithTag("Feind").Select(g => g.name));
+		Assert.Equal(300, typen[5].punkte);
+		var kamikaze = Find<FeindEigenschaften>("Kamikaze");
+		Assert.True(kamikaze.KAMIKAZE && kamikaze.GEIST && !kamikaze.HELD && !kamikaze.ERWACHEN);
+		Assert.True(kamikaze.feindScript.geist && kamikaze.sucheSpieler.kannSuchen);
+		Assert.True(Find<FeindEigenschaften>("Schlaefer").ERWACHEN);
 	}
 
 	[Fact]
