@@ -170,7 +170,8 @@ public static class Scenes {
 			avatar.AddComponent<Renderer>();
 			avatar.AddComponent<WahleSpieler>().controller = controller;
 			O("Koerper", avatar);
-			O("Ring", avatar).AddComponent<Renderer>();
+			// The ring that fades when the avatar is taken: ClientInit clears the fade on what is named like an avatar.
+			O(name, avatar).AddComponent<Renderer>();
 		}
 		server.theip = Feld<tk2dTextMesh>("Adresse");
 		server.verbunden = Feld<tk2dTextMesh>("Verbunden");

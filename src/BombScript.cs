@@ -53,7 +53,7 @@ public class BombScript : MonoBehaviour {
 	}
 	/// <summary>
 	/// This path ignores ttl and pause: it detonates after a fixed 3 seconds, reaches one cell per
-	/// direction and is destroyed locally.
+	/// direction and is removed as doExplode removes a bomb, on every peer.
 	/// </summary>
 	void setzeBombe(GFGrid grid) {
 		this.grid = grid;
@@ -109,7 +109,7 @@ public class BombScript : MonoBehaviour {
 				}
 			}
 		}
-		Destroy(gameObject);
+		LocalServerClienInit.objDestroy(gameObject);
 	}
 	/// <summary>
 	/// Chain reaction entry point, sent by setzeExplostion; the explostion flag keeps a bomb from

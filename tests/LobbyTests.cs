@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -21,17 +22,19 @@ public class LobbyTests : TestBase {
 			process.BeginOutputReadLine();
 		}
 		public void Tippe(params string[] befehle) { foreach (var b in befehle) process.StandardInput.WriteLine(b); }
-		// Waits for the text in what the process printed since the last text waited for; the command, where
+		public void Erwarte(string text, string befehl = null) { Lies(Regex.Escape(text), befehl); }
+		// Waits for a match in what the process printed since the last match and returns it; the command, where
 		// one is given, is typed every two seconds until then.
-		public void Erwarte(string text, string befehl = null) {
+		public string Lies(string muster, string befehl = null) {
 			for (var uhr = Stopwatch.StartNew(); uhr.Elapsed.TotalSeconds < 30; Thread.Sleep(50)) {
 				if (befehl != null && uhr.ElapsedMilliseconds % 2000 < 50) Tippe(befehl);
 				lock (output) {
-					int i = output.ToString().IndexOf(text, gelesen, StringComparison.Ordinal);
-					if (i >= 0) { gelesen = i + text.Length; return; }
+					var m = new Regex(muster).Match(output.ToString(), gelesen);
+					if (m.Success) { gelesen = m.Index + m.Length; return m.Value; }
 				}
 			}
-			lock (output) Assert.Fail("not seen: " + text + "\n" + output);
+			lock (output) Assert.Fail("not seen: " + muster + "\n" + output);
+			return null;
 		}
 		public void Dispose() { if (!process.HasExited) process.Kill(); }
 	}
@@ -50,22 +53,27 @@ public class LobbyTests : TestBase {
 			host.Erwarte("Verbunden (0.00, 0.00, 0.00) \"1\"", "show Verbunden");
 			host.Erwarte("Verbunden (0.00, 0.00, 0.00) \"0\"", "show Verbunden");
 		}
-		client.Tippe("type Nick Bert", "click Controller verbindeZuServer", "wait 1", "click MicroFemale", "toggle CheckboxControl");
-		client.Erwarte("Ring (-2.00, 0.00, 0.00) faded", "show Ring");
+		client.Tippe("type Nick Bert", "click Controller verbindeZuServer", "wait 1", "click Controller verbindeZuServer", "click MicroFemale", "toggle CheckboxControl");
+		client.Erwarte("Error: Connect refused");
+		client.Erwarte("MicroMale (-2.00, 0.00, 0.00) faded", "show MicroMale");
 		client.Erwarte("TextMesh (-1.80, -0.30, 0.00) \"Anna\"", "show TextMesh");
 		client.Erwarte("Sprite (2.20, -0.30, 0.00)\n", "show Sprite");
 		Assert.Equal("xxxx\r\nx  x\r\nxxxx", File.ReadAllText(Path.Combine(wurzel, "client", "levels", "arena.txt")));
 
-		host.Tippe("click Controller starteSpiel", "wait 1.5", "click Steuerung input_bomb", "click Steuerung input_bomb_");
+		host.Tippe("toggle BombenWetter", "click Controller starteSpiel", "wait 1.5", "click Steuerung input_bomb", "click Steuerung input_bomb_");
 		client.Erwarte("Zeit (0.00, 5.00, 0.00) \"29", "show Zeit");
 		client.Erwarte("Bombe(Clone) (-8.50, 0.50, -5.50)", "show Bombe");
 		client.Erwarte("Feuer(Clone) (-7.50, 0.50, -5.50)", "show Feuer");
+		// A weather bomb from the host lands on a cell here, and goes when it explodes.
+		string lage = client.Lies(@"BombeWetter\(Clone\) \(-?\d+\.50, 0\.50, -?\d+\.50\)", "show BombeWetter");
+		client.Tippe("wait 3", "show BombeWetter", "show Zeit");
+		Assert.DoesNotContain(lage, client.Lies(@"> wait 3(?s:.*?)Zeit \("));
 		host.Tippe("quit");
 		client.Erwarte("scene PlayerDef", "show Adresse");
 	}
 
 	[Fact]
-	public void LevelNamesThatLeaveTheFolderAreRefusedAndNoStartWhileSomeoneIsNotReady() {
+	public void LevelNamesThatLeaveTheFolderAreRefusedAGivenUpAvatarIsFreeAndNoStartWhileSomeoneIsNotReady() {
 		Load("PlayerDef");
 		Engine.Step();
 		var client = Find<ClientInit>("Controller");
@@ -73,6 +81,16 @@ public class LobbyTests : TestBase {
 		client.erhalteLevel("boese", "../boese.txt");
 		Assert.True(File.Exists(Path.Combine(data, "..", "levels", "gut.txt")));
 		Assert.False(File.Exists(Path.Combine(data, "..", "boese.txt")));
+
+		// An avatar given up is free again: its fade is cleared and it can be picked.
+		client.avatareAuswahlen.SetActive(true);
+		Client_UserHandling.AVATAR = string.Empty;
+		client.aktualisiereSpieler("Bert,MicroMale,N", new NetworkMessageInfo());
+		GameObject.Find("MicroMale").SendMessage("OnMouseUp");
+		Assert.Equal(string.Empty, Client_UserHandling.AVATAR);
+		client.aktualisiereSpieler("Bert,MicroFemale,N", new NetworkMessageInfo());
+		GameObject.Find("MicroMale").SendMessage("OnMouseUp");
+		Assert.Equal("MicroMale", Client_UserHandling.AVATAR);
 
 		Network.ownAddress = "127.0.0.5";
 		try {

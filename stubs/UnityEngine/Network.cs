@@ -1,5 +1,6 @@
 // Stand-in for Unity's legacy networking (version 4 API, only the members this game calls). Each peer is a
 // process with its own loopback address (Network.ownAddress, the example's --ip option); peers talk over TCP.
+// A network-instantiated object's position follows its owner's.
 // Clients talk only to the host, which forwards what is meant for the others. Sockets are read on their own
 // threads; what they bring is handled in the frame loop (Engine.Step).
 using System;
@@ -31,6 +32,7 @@ public struct NetworkMessageInfo {
 public class NetworkView : Behaviour {
 	internal string id;
 	internal int owner;
+	internal Vector3 sent;
 	/// <summary>A scene object's view is known by its object's name; a network-instantiated one by its own id.</summary>
 	public string viewID { get { return id ?? name; } }
 	public bool isMine { get { return owner == Network.player.index; } }
@@ -68,7 +70,9 @@ public static class Network {
 		Broadcast("OnServerInitialized", null);
 	}
 
+	/// <summary>Refused, with an error, while this peer is connected or hosting.</summary>
 	public static void Connect(string ip, int port) {
+		if (isServer || peers.Count > 0) { Debug.LogError("Connect refused: this peer is already " + (isServer ? "hosting" : "connected") + "."); return; }
 		if (!ip.StartsWith("127.")) { Debug.LogError("Only loopback addresses are reached here, not " + ip); return; }
 		try {
 			var tcp = new TcpClient(new IPEndPoint(IPAddress.Parse(ownAddress), 0));
@@ -129,6 +133,7 @@ public static class Network {
 		var view = Engine.Live().SelectMany(g => g.components.OfType<NetworkView>()).FirstOrDefault(v => v.viewID == (string)m[4]);
 		if (view == null) { Debug.Log("No network view " + m[4] + " here for " + m[0] + " " + (m.Length > 5 ? m[5] : "")); return; }
 		if ((string)m[0] == "destroy") { Object.Destroy(view.gameObject); return; }
+		if ((string)m[0] == "pos") { view.transform.position = (Vector3)m[5]; return; }
 		var args = m.Skip(6).ToArray();
 		var info = new NetworkMessageInfo { sender = (NetworkPlayer)m[3] };
 		foreach (var b in view.gameObject.components.OfType<MonoBehaviour>().ToList())
@@ -144,6 +149,7 @@ public static class Network {
 		var g = (GameObject)Object.Instantiate(prefab, position, rotation);
 		g.networkView.id = id;
 		g.networkView.owner = owner;
+		g.networkView.sent = position;
 		return g;
 	}
 
@@ -153,6 +159,7 @@ public static class Network {
 
 	// Step 2 of the frame loop; a level asked for is loaded before the next message is handled.
 	internal static void Poll() {
+		SendMoves();
 		while (Engine.levelToLoad == null && inbox.TryDequeue(out var item)) {
 			var (p, m) = item;
 			if (m == null) {
@@ -173,6 +180,17 @@ public static class Network {
 			}
 			else if (peers.Contains(p)) Route(p, m);
 		}
+	}
+
+	// The owner of a network-instantiated object sends its position to the others when it changes, as a view
+	// that observes its Transform does.
+	static void SendMoves() {
+		if (!isServer && !isClient) return;
+		foreach (var v in Engine.Live().SelectMany(g => g.components.OfType<NetworkView>()).Where(v => v.id != null && v.isMine).ToList())
+			if (v.transform.position != v.sent) {
+				v.sent = v.transform.position;
+				Route(null, new object[] { "pos", (int)RPCMode.Others, 0, player, v.viewID, v.sent });
+			}
 	}
 
 	static void Listen(Peer p) {
