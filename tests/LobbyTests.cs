@@ -24,10 +24,10 @@ public class LobbyTests : TestBase {
 		public void Tippe(params string[] befehle) { foreach (var b in befehle) process.StandardInput.WriteLine(b); }
 		public void Erwarte(string text, string befehl = null) { Lies(Regex.Escape(text), befehl); }
 		// Waits for a match in what the process printed since the last match and returns it; the command, where
-		// one is given, is typed every two seconds until then.
+		// one is given, is typed every second until then.
 		public string Lies(string muster, string befehl = null) {
 			for (var uhr = Stopwatch.StartNew(); uhr.Elapsed.TotalSeconds < 30; Thread.Sleep(50)) {
-				if (befehl != null && uhr.ElapsedMilliseconds % 2000 < 50) Tippe(befehl);
+				if (befehl != null && uhr.ElapsedMilliseconds % 1000 < 50) Tippe(befehl);
 				lock (output) {
 					var m = new Regex(muster).Match(output.ToString(), gelesen);
 					if (m.Success) { gelesen = m.Index + m.Length; return m.Value; }
@@ -64,10 +64,12 @@ public class LobbyTests : TestBase {
 		client.Erwarte("Zeit (0.00, 5.00, 0.00) \"29", "show Zeit");
 		client.Erwarte("Bombe(Clone) (-8.50, 0.50, -5.50)", "show Bombe");
 		client.Erwarte("Feuer(Clone) (-7.50, 0.50, -5.50)", "show Feuer");
-		// A weather bomb from the host lands on a cell here, and goes when it explodes.
-		string lage = client.Lies(@"BombeWetter\(Clone\) \(-?\d+\.50, 0\.50, -?\d+\.50\)", "show BombeWetter");
+		// Weather bombs from the host land on cells here and go when they explode; of two, one at least, as a
+		// hero on the host may take one, which then goes there only.
+		var gelandet = Regex.Matches(client.Lies(@"(BombeWetter\(Clone\) \(-?\d+\.50, 0\.50, -?\d+\.50\)\s+){2}", "show BombeWetter"), @"BombeWetter[^\n]+");
 		client.Tippe("wait 3", "show BombeWetter", "show Zeit");
-		Assert.DoesNotContain(lage, client.Lies(@"> wait 3(?s:.*?)Zeit \("));
+		string danach = client.Lies(@"> wait 3(?s:.*?)Zeit \(");
+		Assert.Contains(gelandet, l => !danach.Contains(l.Value));
 		host.Tippe("quit");
 		client.Erwarte("scene PlayerDef", "show Adresse");
 	}
