@@ -186,8 +186,8 @@ public static class Network {
 	// that observes its Transform does.
 	static void SendMoves() {
 		if (!isServer && !isClient) return;
-		foreach (var v in Engine.Live().SelectMany(g => g.components.OfType<NetworkView>()).Where(v => v.id != null && v.isMine).ToList())
-			if (v.transform.position != v.sent) {
+		foreach (NetworkView v in Object.FindObjectsOfType(typeof(NetworkView)))
+			if (v.id != null && v.isMine && v.transform.position != v.sent) {
 				v.sent = v.transform.position;
 				Route(null, new object[] { "pos", (int)RPCMode.Others, 0, player, v.viewID, v.sent });
 			}
