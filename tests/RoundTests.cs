@@ -156,12 +156,12 @@ public class RoundTests : TestBase {
 	[Fact]
 	public void HeldTouchMovesAndTurnsThePlayerAndATransporterSendsItToTheOtherPad() {
 		var aktion = player.steuerung.aktionArray;
-		Input.touches = new[] { new Touch { position = new Vector3(136, 216, 0), phase = TouchPhase.Stationary } };
+		Halte(136, 216);
 		Engine.Run(0.5f);
 		Assert.Equal(new byte[] { 1, 0, 0, 0, 0 }, aktion);
 		Assert.True(player.transform.position.z > -4.5f);
 		Assert.True(player.transform.rotation == Quaternion.Euler(0, 180, 0));
-		Input.touches = new[] { new Touch { position = new Vector3(64, 144, 0), phase = TouchPhase.Stationary } };
+		Halte(64, 144);
 		Engine.Step();
 		Assert.Equal(new byte[] { 0, 0, 1, 0, 0 }, aktion);
 		Input.touches = new[] { new Touch { position = new Vector3(64, 144, 0), phase = TouchPhase.Ended } };

@@ -130,7 +130,7 @@ public static class Network {
 			if (prefab) Spawn(prefab, (string)m[5], (int)m[6], (Vector3)m[7], (Quaternion)m[8]);
 			return;
 		}
-		var view = Engine.Live().SelectMany(g => g.components.OfType<NetworkView>()).FirstOrDefault(v => v.viewID == (string)m[4]);
+		var view = Object.FindObjectsOfType(typeof(NetworkView)).Cast<NetworkView>().FirstOrDefault(v => v.viewID == (string)m[4]);
 		if (view == null) { Debug.Log("No network view " + m[4] + " here for " + m[0] + " " + (m.Length > 5 ? m[5] : "")); return; }
 		if ((string)m[0] == "destroy") { Object.Destroy(view.gameObject); return; }
 		if ((string)m[0] == "pos") { view.transform.position = (Vector3)m[5]; return; }
