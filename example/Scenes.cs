@@ -65,12 +65,14 @@ public static class Scenes {
 		uhr.DropObj = Engine.Prefab(O("Stein", null, 0, 0, 0, "FixeElemente"));
 		uhr.DropObj.AddComponent<Collider>();
 		uhr.DropObj.AddComponent<SteinInPosition>();
+		uhr.DropObj.AddComponent<Rigidbody>();
 		O("Puff", uhr.DropObj).SetActive(false);
 		uhr.DropBomb = Bombe("BombeWetter", feuer);
 		laden.timeOver = uhr;
 
 		var spieler = O("Player", null, -8.5f, 0.5f, -5.5f, "Player");
 		O("Koerper", spieler).AddComponent<Collider>();
+		spieler.AddComponent<Rigidbody>();
 		var modell = O("Modell", spieler);
 		modell.AddComponent<Animator>();
 		modell.AddComponent<AnimTriggers>().walkOnStart = true;
@@ -112,6 +114,7 @@ public static class Scenes {
 				var ort = orte[i % orte.Length];
 				var feind = O(typ.name, feinde, ort.x, ort.y, ort.z, "Feind");
 				feind.AddComponent<Collider>();
+				feind.AddComponent<Rigidbody>();
 				O("Modell", feind);
 				O("Schatten", feind);
 				// Its path finder first: FeindScript looks it up when it wakes.

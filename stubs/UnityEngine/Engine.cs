@@ -107,9 +107,11 @@ public static class Engine {
 		foreach (Transform t in g.transform) if (t.gameObject.activeSelf) WakeTree(t.gameObject);
 	}
 
-	// Colliders that begin to overlap (touching faces do not count) get OnCollisionEnter on both objects.
+	// Colliders that begin to overlap (touching faces do not count), one of them with a Rigidbody, get
+	// OnCollisionEnter on both objects.
 	static void Collide() {
 		var cs = Physics.All().ToArray();
+		var body = cs.Select(c => c.HasBody()).ToArray();
 		var lo = new Vector3[cs.Length];
 		var hi = new Vector3[cs.Length];
 		for (int i = 0; i < cs.Length; i++) cs[i].Bounds(out lo[i], out hi[i]);
@@ -119,7 +121,7 @@ public static class Engine {
 			for (int j = i + 1; j < cs.Length; j++) {
 				bool overlap = true;
 				for (int k = 0; k < 3 && overlap; k++) overlap = hi[i][k] > lo[j][k] + 1e-4f && hi[j][k] > lo[i][k] + 1e-4f;
-				if (!overlap) continue;
+				if (!overlap || !(body[i] || body[j])) continue;
 				found.Add((cs[i], cs[j]));
 				if (!touching.Contains((cs[i], cs[j]))) enter.Add((cs[i], cs[j]));
 			}

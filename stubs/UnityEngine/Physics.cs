@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics and camera (version 4 API, only the members this game calls): colliders are
-// axis-aligned boxes, with no forces; overlaps, sphere tests and rays are worked out from them.
+// axis-aligned boxes, with no forces; overlaps, sphere tests and rays are worked out from them. As in Unity, two
+// colliders that begin to overlap send OnCollisionEnter only where one of them has a Rigidbody on its object or above.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,7 +17,15 @@ public class Collider : Component {
 		lo = c - s;
 		hi = c + s;
 	}
+	// Whether a Rigidbody on its object or on an object above moves it.
+	internal bool HasBody() {
+		for (var t = transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() != null) return true;
+		return false;
+	}
 }
+
+/// <summary>Marks an object that the physics moves; it brings no forces here.</summary>
+public class Rigidbody : Component { }
 
 public class BoxCollider : Collider {
 	public Vector3 center;
