@@ -13,9 +13,9 @@ public class FeindEigenschaftLaden : MonoBehaviour {
 		// Splits on '\n' only. A trailing '\r' is removed by Trim in myEnemySettings.
 		string[] line = file.text.Split("\n"[0]);
 		for (int i=0;i<line.Length ;i++) {// Zeilen mit # werden hier übersprungen, da wir Column- und Zeilennamen rausfiltern wollen
-			// A '#' anywhere in a line skips it. Every other line must have at least three ';'
-			// fields.
-			if(!line[i].Contains("#")) {			
+			// A '#' anywhere in a line skips it, and so does a blank line. Every other line must
+			// have at least three ';' fields.
+			if(!line[i].Contains("#") && line[i].Trim() != string.Empty) {			
 					liste.Add(new myEnemySettings(line[i])); //Füge enemy ein
 			}
 		}

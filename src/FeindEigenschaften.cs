@@ -27,6 +27,8 @@ public class FeindEigenschaften : MonoBehaviour
 	
 	
 	public bool held_aktiv = false;
+	// True while a hero stands for 1 s after taking a bomb.
+	private bool nimmtBombe = false;
 	
 	
 	/// <summary>
@@ -87,17 +89,20 @@ public class FeindEigenschaften : MonoBehaviour
 	}
 	
 	IEnumerator entferneBombe() {
+		nimmtBombe = true;
 		feindScript.stehen();
 		Instantiate(animation_beam,feindScript.trans.position,Quaternion.identity);
 		yield return new WaitForSeconds(1);
+		nimmtBombe = false;
 		feindScript.gehen();
 	}
 	
 	void FixedUpdate() {
 		
-		// Runs every fixed step, so gehen is called each step while no bomb lies ahead. With both
-		// hero and coward set, the coward block runs later and its speed wins.
-		if(HELD) {
+		// Runs every fixed step, so gehen is called each step while no bomb lies ahead, except
+		// while a hero stands after taking a bomb. With both hero and coward set, the coward block
+		// runs later and its speed wins.
+		if(HELD && !nimmtBombe) {
 			//versteht es bombe zu greifen:
 			Vector3 bombe = feindScript.liegtBombeVorMir(5);
 			if(bombe != Vector3.zero) {

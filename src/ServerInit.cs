@@ -219,8 +219,7 @@ public class ServerInit : MonoBehaviour
 	void OnPlayerConnected(NetworkPlayer player) {
 		// Counts connected clients only, not the host.
 		verbunden.text = Network.connections.Length+string.Empty;
-		// New clients start as not ready and without the level. Hashtable.Add throws if this IP is
-		// already listed.
+		// New clients start as not ready and without the level. An IP already listed shares one entry.
 		spielerVerwaltung.GetComponent<Server_UserHandling>().addPlayer(player.ipAddress, string.Empty, string.Empty, "N","N");
         //Prüfung auf Level auf dem Client - ist der Level noch nicht vorhanden, wird er von diesen geholt
         networkView.RPC("levelCheck", player, levelNames);
@@ -272,6 +271,7 @@ public class ServerInit : MonoBehaviour
 	
 	void OnPlayerDisconnected(NetworkPlayer player) {
 		spielerVerwaltung.GetComponent<Server_UserHandling>().deletePlayer(player.ipAddress);
+		aktualisiereSpielerListe();
 		Network.CloseConnection(player,false);
 		
 		// The count is read 0.5 s after CloseConnection rather than at once.

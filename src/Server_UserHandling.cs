@@ -23,9 +23,8 @@ public class Server_UserHandling : MonoBehaviour {
 		connect.ip = ip;
 	    connect.levelGeladen = levelGeladen;
 			
-		// Hashtable.Add throws if the IP is already listed, for example for a second client from
-		// the same address.
-		userList.Add(ip,connect);
+		// An IP already listed, for example a second client from the same address, gets the new entry.
+		userList[ip] = connect;
 	}
 	
 	public void updatePlayer(string ip, string nick, string avatar, string ready, string levelGeladen) {

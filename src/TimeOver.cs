@@ -103,15 +103,15 @@ public class TimeOver : MonoBehaviour {
 		zeitCounter.text =""+(int)z;
 	}
 	/// <summary>
-	/// Both branches turn minutes into seconds: the server uses Client_UserHandling, and a game
-	/// with no connections uses SinglePlayerInit.
+	/// Turns minutes into seconds: the server uses Client_UserHandling, and any other game with
+	/// no connections uses SinglePlayerInit.
 	/// </summary>
 	void doStart(){
 		if(Network.isServer){
 			spielzeit = Client_UserHandling.SPIELZEIT*60;
 			StartCoroutine("counter");
 		}
-	if(Network.connections.Length==0){
+	else if(Network.connections.Length==0){
 		spielzeit = SinglePlayerInit.SPIEL_ZEIT*60;
 			StartCoroutine("counter");
 		}

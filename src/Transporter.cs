@@ -42,9 +42,9 @@ public class Transporter : MonoBehaviour {
 		if(aktiv){
 			animation.SetActive(true);
 				int value = Random.Range(0,transpoter.Length);
-				// The colliding object's parent receives doTransport with a random other pad's
-				// position.
-				hitElement = collision.gameObject.transform.parent.gameObject;
+				// The colliding object's parent, or the object itself at the scene's root, receives
+				// doTransport with a random other pad's position.
+				hitElement = collision.gameObject.transform.parent != null ? collision.gameObject.transform.parent.gameObject : collision.gameObject;
 			hitElement.SendMessage("doTransport",transpoter[value].transform.position,SendMessageOptions.DontRequireReceiver);			
 		}
 		

@@ -31,7 +31,12 @@ public class EnemyTests : TestBase {
 		BombeBei(4.5f, 3.5f);
 		Engine.Run(0.6f);
 		Assert.True(held.gfx_held.activeSelf);
-		Engine.Run(1);
+		// It stands for a second where it takes the bomb.
+		for (int i = 0; i < 100 && Beams() == 0; i++) Engine.Step();
+		var stand = held.transform.position;
+		Engine.Run(0.9f);
+		Assert.Equal(stand, held.transform.position);
+		Engine.Run(0.2f);
 		Assert.Equal(1, player.countBombs);
 		Assert.True(hinten);
 		Assert.Single(Engine.Live(), g => g.name == "Bombe(Clone)");

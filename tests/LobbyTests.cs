@@ -48,11 +48,15 @@ public class LobbyTests : TestBase {
 		using var client = new Peer(Path.Combine(wurzel, "client", "data"), "127.0.0.2");
 		host.Tippe("type Nick Anna", "click Controller starteServer", "click MicroMale");
 		host.Erwarte("Adresse (0.00, 0.00, 0.00) \"127.0.0.1\"", "show Adresse");
-		using (var gast = new Peer(Path.Combine(wurzel, "gast", "data"), "127.0.0.3")) {
-			gast.Tippe("click Controller verbindeZuServer", "wait 1", "quit");
-			host.Erwarte("Verbunden (0.00, 0.00, 0.00) \"1\"", "show Verbunden");
+		// Two guests from one address share an entry, and each gets the level.
+		using (var gast = new Peer(Path.Combine(wurzel, "gast", "data"), "127.0.0.3"))
+		using (var zweiter = new Peer(Path.Combine(wurzel, "zweiter", "data"), "127.0.0.3")) {
+			gast.Tippe("click Controller verbindeZuServer", "wait 3", "quit");
+			zweiter.Tippe("click Controller verbindeZuServer", "wait 3", "quit");
+			host.Erwarte("Verbunden (0.00, 0.00, 0.00) \"2\"", "show Verbunden");
 			host.Erwarte("Verbunden (0.00, 0.00, 0.00) \"0\"", "show Verbunden");
 		}
+		Assert.All(new[] { "gast", "zweiter" }, n => Assert.True(File.Exists(Path.Combine(wurzel, n, "levels", "arena.txt"))));
 		client.Tippe("type Nick Bert", "click Controller verbindeZuServer", "wait 1", "click Controller verbindeZuServer", "click MicroFemale", "toggle CheckboxControl");
 		client.Erwarte("Error: Connect refused");
 		client.Erwarte("MicroMale (-2.00, 0.00, 0.00) faded", "show MicroMale");
@@ -115,6 +119,9 @@ public class LobbyTests : TestBase {
 			Assert.Contains("Bert,MicroFemale,127.0.0.9", Client_UserHandling.MITSPIELER);
 			Assert.True(Client_UserHandling.PLAYMODE_BOMBWEATHER);
 			Assert.Equal("main_schloss", Client_UserHandling.SPIEL_LEVEL);
+			// A host with no client left counts the lobby's time down once a second.
+			Engine.Run(2.5f);
+			Assert.Equal("298", Find<tk2dTextMesh>("Zeit").text);
 		}
 		finally {
 			Client_UserHandling.PLAYMODE_BOMBWEATHER = false;
