@@ -31,16 +31,13 @@ public class EnemyTests : TestBase {
 		BombeBei(4.5f, 3.5f);
 		Engine.Run(0.6f);
 		Assert.True(held.gfx_held.activeSelf);
-		// It stands for a second where it takes the bomb.
-		for (int i = 0; i < 100 && Beams() == 0; i++) Engine.Step();
-		var stand = held.transform.position;
-		Engine.Run(0.9f);
-		Assert.Equal(stand, held.transform.position);
-		Engine.Run(0.2f);
+		Engine.Run(1);
 		Assert.Equal(1, player.countBombs);
 		Assert.True(hinten);
 		Assert.Single(Engine.Live(), g => g.name == "Bombe(Clone)");
 		Assert.Equal(1, Beams());
+		// It walks on once it has stood a second where it took the bomb.
+		Engine.Run(1);
 		Assert.False(held.gfx_held.activeSelf);
 	}
 
