@@ -122,7 +122,7 @@ public class ClientInit : MonoBehaviour {
 				spielerNamenL[h].transform.Translate(new Vector3(0.2f,-0.3f,0f));
 				spielerNamenL[h].transform.FindChild("TextMesh").GetComponent<tk2dTextMesh>().text = single[0];
 				// The ready marker shows only for "J".
-				spielerNamenL[h].transform.FindChild("Sprite").renderer.enabled = single[2]== "J" ? true : false;
+				spielerNamenL[h].transform.FindChild("Sprite").renderer.enabled = single[2] == "J";
 				
 				
 				//Selektion der Spieler-Avatare

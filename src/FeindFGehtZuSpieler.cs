@@ -68,9 +68,9 @@ public class FeindFGehtZuSpieler : Pathfinding {
 	void dreheSpielfigur() {
 		if (trans.childCount >= 0) {
 	        if (trans.GetChild(0).name != "zzzzzzz")
-				((Transform)trans.GetChild(0)).transform.rotation= Quaternion.LookRotation(direction);
+				trans.GetChild(0).rotation= Quaternion.LookRotation(direction);
 	        if (trans.GetChild(1).name != "zzzzzzz")
-				((Transform)trans.GetChild(1)).transform.rotation= Quaternion.LookRotation(direction);
+				trans.GetChild(1).rotation= Quaternion.LookRotation(direction);
 		}
 	}
 	
