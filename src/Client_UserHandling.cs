@@ -32,7 +32,7 @@ public class Client_UserHandling : MonoBehaviour {
 	/// Index into the mode list: 0 is Normal and 1 is Bomb-Roulette, in the order added in
 	/// ServerInit.Start.
 	/// </summary>
-	public static int PLAY_MODE = 0;
+	public static int PLAY_MODE = PLAY_MODE_NORMAL;
 	public static string CURRENT_LEVEL = string.Empty;
 	public static int PLAY_MODE_BOMBROULETTE_TIME = 5;
 }
