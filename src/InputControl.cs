@@ -17,27 +17,27 @@ public class InputControl : MonoBehaviour {
 	}
 	
 	public void loesche_0(){
-		int my = 0;
+		int slot = 0;
 		// Slot 0's key is "level_index0"; it is set to -1 and saved before spielStand is
 		// refreshed.
-		PlayerPrefs.SetInt("level_index"+my, -1);
+		PlayerPrefs.SetInt("level_index"+slot, -1);
 		PlayerPrefs.Save();
 		spielStand.SendMessage ("myInit");
-		spielStand.SendMessage ("doLoeschen", my);
+		spielStand.SendMessage ("doLoeschen", slot);
 	}
 	public void loesche_1(){
-		int my = 1;
-		PlayerPrefs.SetInt("level_index"+my, -1);
+		int slot = 1;
+		PlayerPrefs.SetInt("level_index"+slot, -1);
 		PlayerPrefs.Save();
 		spielStand.SendMessage ("myInit");
-		spielStand.SendMessage ("doLoeschen", my);
+		spielStand.SendMessage ("doLoeschen", slot);
 	}
 	public void loesche_2(){
-		int my = 2;
-		PlayerPrefs.SetInt("level_index"+my, -1);
+		int slot = 2;
+		PlayerPrefs.SetInt("level_index"+slot, -1);
 		PlayerPrefs.Save();
 		spielStand.SendMessage ("myInit");
-		spielStand.SendMessage ("doLoeschen", my);
+		spielStand.SendMessage ("doLoeschen", slot);
 	}
 	public void ladeSpielStand_0(){
 		SinglePlayerInit.LADE_EINSTELLUNG(0);

@@ -66,7 +66,7 @@ public class ServerInit : MonoBehaviour
 				}
 			
                //Spielmodus holen:
-                Client_UserHandling.PLAY_MODE = SpielModus.ItemList.FindIndex(myID => myID == SpielModus.SelectedItem);
+                Client_UserHandling.PLAY_MODE = SpielModus.ItemList.FindIndex(modus => modus == SpielModus.SelectedItem);
                 Client_UserHandling.CURRENT_LEVEL = levelauswahl.SelectedItem;
 	    		if(check) { //alle sind bereit...    
 				

@@ -4,23 +4,23 @@ using System.Collections;
 public class Transporter : MonoBehaviour {
 
 	public GameObject []transpoter;
-	private GameObject []trans;
+	private GameObject []alleTransporter;
 	public GameObject hitElement;
 	public GameObject animation;
 	private bool aktiv;
 	// Use this for initialization
 	void Start () {
 		aktiv = true;
-		GameObject del = transform.parent.gameObject;
+		GameObject eigenerTransporter = transform.parent.gameObject;
 
-		trans = GameObject.FindGameObjectsWithTag("Transporter");
+		alleTransporter = GameObject.FindGameObjectsWithTag("Transporter");
 		// Every Transporter-tagged object except the parent; the parent must carry that tag
 		// itself.
-		transpoter = new GameObject[trans.Length-1];
+		transpoter = new GameObject[alleTransporter.Length-1];
 		int x = 0;
-		for(int i =0;i<trans.Length;i++){
-			 if(trans[i]!= del){
-				transpoter[x] = trans[i];
+		for(int i =0;i<alleTransporter.Length;i++){
+			 if(alleTransporter[i]!= eigenerTransporter){
+				transpoter[x] = alleTransporter[i];
 				x++;
 			}
 		}
